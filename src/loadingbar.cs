@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+public class loadingbar : MonoBehaviour {
+	RectTransform rectComponent;
+	Image imageComp;
+	AsyncOperation asych;
+	// Use this for initialization
+	IEnumerator Start () {
+		// Scene name is built from the number, e.g. levelNum 3 loads "level3".
+		asych= Application.LoadLevelAsync("level"+LevelSelection1.levelNum);
+		rectComponent=gameObject.GetComponent<RectTransform>();
+		imageComp=rectComponent.GetComponent<Image>();
+		imageComp.fillAmount=0;
+		yield return asych;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Tracks load progress; once the fill reaches exactly 1 it resets to 0.
+		if(imageComp.fillAmount !=1)
+		imageComp.fillAmount= asych.progress;
+		else
+			imageComp.fillAmount=0;
+	}
+	
+
+	}
