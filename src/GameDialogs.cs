@@ -17,11 +17,20 @@ public class GameDialogs : MonoBehaviour {
 	public GameObject joyStick2;
 	public GameObject successDialog;
 	public GameObject failedDialog;
+	public GameObject rank3;
 
 	public void Dia_Success(){
 		successDialog.SetActive (true);
 	}
 	public void Dia_Failed(){
 		failedDialog.SetActive (true);
+	}
+	// Sent by maincharacter when the pizza is delivered: the success dialog shows three stars.
+	void targetrank3(){
+		rank3.SetActive (true);
+	}
+	// Sent by heicalcollision with the bus's crash point when the level fails.
+	void hit(Transform crash){
+		transform.LookAt (crash);
 	}
 }

@@ -135,7 +135,7 @@ public class Missions : MonoBehaviour {
 	/// </summary>
 	public void missionOne(string st){
 		if (l < st.Length) {
-			missionTextMesh.text = missionTextMesh.text + mission1 [l];
+			missionTextMesh.text = missionTextMesh.text + st [l];
 			l++;
 		} else {
 			// Setting the flag ends the coroutine chain, and DeActiveUIlable runs 2 s after the
@@ -155,6 +155,6 @@ public class Missions : MonoBehaviour {
 		}
 	}
 	void DeActiveUIlable(){
-
+		missionTextMesh.gameObject.SetActive (false);
 	}
 }
