@@ -147,11 +147,10 @@ public class heicalcollision : MonoBehaviour
     }
     IEnumerator addCharterScripttoTraficCar()
     {
-       
+        // The car is taken before the 3 s wait, so another hit in the meantime doesn't change it.
+        int car = tag;
         yield return new WaitForSeconds(3);
-        // tag is read after the 3 s wait. If another traffic car is hit in the meantime, that car
-        // is the one re-enabled.
-        traficCars[tag - 1].GetComponent<CharterScript>().enabled = true;
+        traficCars[car - 1].GetComponent<CharterScript>().enabled = true;
         
     }
 }
