@@ -35,16 +35,16 @@ public class smoothConcrete : MonoBehaviour {
 				// Disabling the collider stops the ray from counting the same patch again next
 				// frame.
 				hit.collider.gameObject.GetComponent<BoxCollider>().enabled=false;
-				StartCoroutine("changeMaterial");
+				StartCoroutine(changeMaterial(selectedPatch));
 				hit.collider.transform.GetChild(0).gameObject.SetActive(false);
 				TimeController.Percentage+=2;
 			}
 		}
 	}
-	IEnumerator changeMaterial(){
+	IEnumerator changeMaterial(GameObject patch){
 		yield return new WaitForSeconds (0.5f);
-		// The paint shows 0.5 s after the hit.
-		selectedPatch.GetComponent<MeshRenderer>().material=newMaterial;
+		// The paint shows 0.5 s after the hit, on the patch that was hit.
+		patch.GetComponent<MeshRenderer>().material=newMaterial;
 	}
 	IEnumerator levelComplete(){
 		yield return new WaitForSeconds (1f);
