@@ -89,7 +89,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInParent<T>() where T : class => gameObject.GetComponentInParent<T>();
@@ -229,7 +229,6 @@ namespace UnityEngine
         public Collision(Collider collider) { this.collider = collider; }
         public Collider collider { get; }
         public Transform transform => collider.transform;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public class Rigidbody : Component
