@@ -125,6 +125,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
+        // Setting it keeps the local values.
         public Transform parent
         {
             get => parentTransform;
