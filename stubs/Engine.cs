@@ -39,7 +39,6 @@ namespace UnityEngine
                 frame++;
                 Time.deltaTime = 0.02f * Time.timeScale;
                 clock += Time.deltaTime;
-                Time.time = (float)clock;
                 foreach (var behaviour in objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray())
                 {
                     if (!Runs(behaviour)) continue;

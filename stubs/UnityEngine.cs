@@ -90,7 +90,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public override string name => gameObject.name;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInParent<T>() where T : class => gameObject.GetComponentInParent<T>();
     }
@@ -278,7 +278,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time;
         public static float deltaTime;
         public static float timeScale = 1;
     }
