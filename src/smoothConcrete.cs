@@ -13,16 +13,21 @@ public class smoothConcrete : MonoBehaviour {
 	public Vector3 backoffSets;
 	public Material newMaterial;
 	private GameObject selectedPatch;
+	private bool isDone;
 	void Start () {
 		TimeController.Percentage=0;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		// Progress rises in steps of 2, so 98 is reached after 49 patches.
+		// Progress rises in steps of 2, so 98 is reached after 49 patches. Progress is held at 100,
+		// and isDone makes completion start only once.
 		if (TimeController.Percentage>=98) {
 			TimeController.Percentage=100;
-			StartCoroutine ("levelComplete");
+			if (!isDone) {
+				isDone=true;
+				StartCoroutine ("levelComplete");
+			}
 		}
 		Vector3 fwd = transform.TransformDirection(Vector3.forward*8f);
 		Debug.DrawRay(transform.position + new Vector3(frontoffSets.x, frontoffSets.y, frontoffSets.z) , fwd, Color.red);

@@ -195,6 +195,11 @@ public class VehicleTests
         Assert.All(GameObject.FindGameObjectsWithTag("rod"), patch => Assert.Same(paver.newMaterial, patch.GetComponent<MeshRenderer>().material));
         Assert.True(dialogs.Succeeded());
         Assert.True(paver.GetComponent<Rigidbody>().isKinematic);
+
+        // The dialog opens once: closed, it stays closed.
+        dialogs.successDialog.SetActive(false);
+        Engine.Run(1.1f);
+        Assert.False(dialogs.Succeeded());
     }
 
     [Fact]
