@@ -6,7 +6,7 @@ public class Missions : MonoBehaviour {
 	public AudioClip clip;
 	string mission1=string.Empty;
 	string mission2 = "Criminal is Breaking Out his Gang Members";
-	int l;
+	int letterIndex;
 	public TextMesh missionTextMesh;
 	public AudioSource audioSource;
 	/// <summary>
@@ -101,42 +101,42 @@ public class Missions : MonoBehaviour {
 		// Clearing the flag lets the new chain run; it is set again once the last letter has been
 		// typed.
 		isMissionTyping = false;
-		StartCoroutine (MissionCorutine(showtime,str));
+		StartCoroutine (MissionCoroutine(showtime,str));
 	}
 	public void StartMissionMessage(){
 		missionTextMesh.gameObject.SetActive (true);
 		isMissionTyping = false;
 		// mission2 is typed at a fixed 0.1 s per letter.
-		StartCoroutine (MissionCorutine2(mission2));
+		StartCoroutine (MissionCoroutine2(mission2));
 	}
 	/// <summary>
 	/// Each pass waits t, plays the clip, appends one letter and restarts itself. At 0.1 s per
 	/// letter, a 40-letter briefing takes about 4 s. The chain ends when isMissionTyping is true.
 	/// </summary>
-	IEnumerator MissionCorutine(float t,string str){
+	IEnumerator MissionCoroutine(float t,string str){
 		if (!isMissionTyping) {
 			yield return new WaitForSeconds (t);
 			audioSource.GetComponent<AudioSource>().PlayOneShot(clip);
 			missionOne (str);
-			StartCoroutine(MissionCorutine(t,str));
+			StartCoroutine(MissionCoroutine(t,str));
 		}
 	}
-	IEnumerator MissionCorutine2(string str){
+	IEnumerator MissionCoroutine2(string str){
 		if (!isMissionTyping) {
 			yield return new WaitForSeconds (0.1f);
 			audioSource.GetComponent<AudioSource>().PlayOneShot(clip);
 			missionTwo (str);
-			StartCoroutine(MissionCorutine2(str));
+			StartCoroutine(MissionCoroutine2(str));
 		}
 	}
 	/// <summary>
-	/// l is a cursor shared across calls. Each call adds one letter until l reaches the string
-	/// length.
+	/// letterIndex is a cursor shared across calls. Each call adds one letter until letterIndex
+	/// reaches the string length.
 	/// </summary>
 	public void missionOne(string st){
-		if (l < st.Length) {
-			missionTextMesh.text = missionTextMesh.text + st [l];
-			l++;
+		if (letterIndex < st.Length) {
+			missionTextMesh.text = missionTextMesh.text + st [letterIndex];
+			letterIndex++;
 		} else {
 			// Setting the flag ends the coroutine chain, and DeActiveUIlable runs 2 s after the
 			// last letter.
@@ -145,9 +145,9 @@ public class Missions : MonoBehaviour {
 		}
 	}
 	public void missionTwo(string st){
-		if (l < st.Length) {
-			missionTextMesh.text = missionTextMesh.text + mission2 [l];
-			l++;
+		if (letterIndex < st.Length) {
+			missionTextMesh.text = missionTextMesh.text + mission2 [letterIndex];
+			letterIndex++;
 		} else {
 			isMissionTyping = true;
 			// For mission two, the finished text stays 5 s before DeActiveUIlable runs.
