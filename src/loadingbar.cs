@@ -6,22 +6,22 @@ using UnityEngine.UI;
 public class loadingbar : MonoBehaviour {
 	RectTransform rectComponent;
 	Image imageComp;
-	AsyncOperation asych;
+	AsyncOperation asyncOperation;
 	// Use this for initialization
 	IEnumerator Start () {
 		// Scene name is built from the number, e.g. levelNum 3 loads "level3".
-		asych= Application.LoadLevelAsync("level"+LevelSelection1.levelNum);
+		asyncOperation= Application.LoadLevelAsync("level"+LevelSelection1.levelNum);
 		rectComponent=gameObject.GetComponent<RectTransform>();
 		imageComp=rectComponent.GetComponent<Image>();
 		imageComp.fillAmount=0;
-		yield return asych;
+		yield return asyncOperation;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// Tracks load progress; once the fill reaches exactly 1 it resets to 0.
 		if(imageComp.fillAmount !=1)
-		imageComp.fillAmount= asych.progress;
+		imageComp.fillAmount= asyncOperation.progress;
 		else
 			imageComp.fillAmount=0;
 	}

@@ -9,7 +9,7 @@ public class smoothSand : MonoBehaviour {
 	private GameObject[] patch;
 	public GameObject mainCam;
 	public GameObject carCam;
-	private float percet=0f;
+	private float percent=0f;
 	void Start () {
 		// Both arrays are gathered once. levelComplete indexes patch by mud's index, so there must
 		// be at least as many "t2" objects as "t3".
@@ -30,7 +30,7 @@ public class smoothSand : MonoBehaviour {
 			if(other.transform.localScale.y > 0.5f){
 				// Adds 0.096 per hit that leaves the pile above 0.5. After flooring, 1032 such
 				// hits reach 99.
-				percet+=0.096f;
+				percent+=0.096f;
 			}
 
 			if (other.transform.localScale.y <= 0.5f) {
@@ -42,8 +42,8 @@ public class smoothSand : MonoBehaviour {
 	}
 
 	void Update(){
-		// Recomputed from percet every frame. isDone makes completion start only once.
-		TimeController.Percentage=(int)Mathf.Floor(percet);
+		// Recomputed from percent every frame. isDone makes completion start only once.
+		TimeController.Percentage=(int)Mathf.Floor(percent);
 		if(TimeController.Percentage >= 99 && !isDone){
 			isDone=true;
 			TimeController.Percentage=100;
