@@ -30,8 +30,8 @@ public class smoothConcrete : MonoBehaviour {
 			}
 		}
 		Vector3 fwd = transform.TransformDirection(Vector3.forward*8f);
-		Debug.DrawRay(transform.position + new Vector3(frontoffSets.x, frontoffSets.y, frontoffSets.z) , fwd, Color.red);
-		if (Physics.Raycast(transform.position + new Vector3(frontoffSets.x, frontoffSets.y, frontoffSets.z) , fwd, out hit,8f)){
+		Debug.DrawRay(transform.position + frontoffSets , fwd, Color.red);
+		if (Physics.Raycast(transform.position + frontoffSets , fwd, out hit,8f)){
 			
 			if (hit.collider.tag =="rod")
 			 { 
